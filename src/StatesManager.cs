@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's state, written by InputManager and HandleShooting and read by movement,
+/// shooting and animation. Only onGround is worked out here.
+/// </summary>
+public class StatesManager : MonoBehaviour {
+
+	public bool aiming;
+	public bool canRun;
+	public bool walk;
+	public bool shoot;
+	public bool reloading;
+	public bool onGround;
+
+	public float horizontal;
+	public float vertical;
+
+	public Vector3 lookPosition;
+	public Vector3 lookHitPosition;
+
+	public LayerMask layerMask;
+
+	public float groundDistance = 0.3f;
+
+	void FixedUpdate () {
+		// A short ray down from just above the feet; layerMask is set by InputManager.
+		RaycastHit hit;
+		onGround = Physics.Raycast (transform.position + Vector3.up * 0.1f, Vector3.down, out hit, groundDistance, layerMask);
+	}
+}
