@@ -25,9 +25,6 @@ public class AdsManager : MonoBehaviour {
 		}
 		instance = this;
 		DontDestroyOnLoad (this.gameObject);
-	}
-
-	void Start () {
 		Advertisement.Initialize (gameId, false);
 		Advertisement.Banner.Show ("banner");
 	}

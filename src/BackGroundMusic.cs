@@ -22,9 +22,6 @@ public class BackGroundMusic : MonoBehaviour {
 		}
 		instance = this;
 		DontDestroyOnLoad (this.gameObject);
-	}
-
-	void Start () {
 		GetComponent<AudioSource> ().Play ();
 	}
 }
