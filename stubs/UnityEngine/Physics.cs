@@ -105,14 +105,15 @@ namespace UnityEngine
         /// <summary>Nearest point of the collider to p (p itself when inside).</summary>
         internal virtual Vector3 Closest(Vector3 p) { return WorldCenter(); }
         internal virtual bool Cast(Vector3 o, Vector3 d, out float t, out Vector3 normal) { t = 0; normal = Vector3.zero; return false; }
-        internal virtual bool Overlaps(Collider other)
+        internal bool Overlaps(Collider other)
         {
-            for (int i = 0; i < 3; i++)
+            // Alternating nearest points converge on a shared point when two convex shapes overlap.
+            Vector3 p = WorldCenter();
+            for (int k = 0; k < 16; k++)
             {
-                // Alternating nearest points converge on the touching pair for the convex shapes here.
-                Vector3 p = WorldCenter();
-                for (int k = 0; k < 8; k++) { Vector3 q = other.Closest(p); p = Closest(q); if ((p - q).sqrMagnitude < 1e-8f) return true; }
-                if ((Closest(other.Closest(p)) - other.Closest(p)).sqrMagnitude < 1e-6f) return true;
+                Vector3 q = other.Closest(p);
+                p = Closest(q);
+                if ((p - q).sqrMagnitude < 1e-6f) return true;
             }
             return false;
         }
@@ -334,25 +335,21 @@ namespace UnityEngine
                 if (!rb.destroyed) rb.Step(dt);
 
             List<Collider> cols = Colliders().ToList();
-            var bounds = cols.ToDictionary(c => c, c => (c.WorldCenter(), c.Reach()));
+            var bodies = cols.Select(c => c.attachedRigidbody).ToArray();
+            var bounds = cols.Select(c => (c.WorldCenter(), c.Reach())).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             var enters = new List<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
-            {
-                Rigidbody ri = cols[i].attachedRigidbody;
                 for (int j = i + 1; j < cols.Count; j++)
                 {
+                    if (bodies[i] == null && bodies[j] == null) continue;
+                    if (bodies[i] != null && bodies[i] == bodies[j]) continue;
+                    if ((bounds[i].Item1 - bounds[j].Item1).magnitude > bounds[i].Item2 + bounds[j].Item2) continue;
                     Collider a = cols[i], b = cols[j];
-                    Rigidbody rj = b.attachedRigidbody;
-                    if (ri == null && rj == null) continue;
-                    if (ri != null && ri == rj) continue;
-                    var (ca, ra) = bounds[a]; var (cb, rbR) = bounds[b];
-                    if ((ca - cb).magnitude > ra + rbR) continue;
                     if (!a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) enters.Add((a, b));
                 }
-            }
             touching.Clear();
             touching.UnionWith(now);
             foreach (var (a, b) in enters)
