@@ -66,6 +66,12 @@ public static class Build
         return a;
     }
 
+    /// <summary>Sets a script's private serialized field, as the scene file would.</summary>
+    public static void Serialized(this Component c, string field, object value)
+    {
+        c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
+    }
+
     public static AnimatorState State(string name, string when = null, float length = 0, string next = null, StateMachineBehaviour[] behaviours = null, params AnimationEvent[] events)
     {
         return new AnimatorState(name, when, length, next) { behaviours = behaviours ?? new StateMachineBehaviour[0], events = events };

@@ -38,8 +38,10 @@ public static class Commands
                     Engine.Frame();
                     return w[1] + " = " + Active<InputField>(w[1]).text;
                 case "axis":
-                    Input.SetAxis(w[1], float.Parse(w[2], Invariant));
-                    return w[1] + " = " + w[2];
+                    // The engine's axis names may hold a space ("Mouse X"): the value is the last word.
+                    string axis = string.Join(" ", w.Skip(1).Take(w.Length - 2));
+                    Input.SetAxis(axis, float.Parse(w[w.Length - 1], Invariant));
+                    return axis + " = " + w[w.Length - 1];
                 case "touch":
                     Input.SetTouches(Enumerable.Range(0, (w.Length - 1) / 2)
                         .Select(i => new Vector2(float.Parse(w[1 + 2 * i], Invariant), float.Parse(w[2 + 2 * i], Invariant))).ToArray());

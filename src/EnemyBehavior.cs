@@ -460,7 +460,7 @@ public class EnemyBehavior : MonoBehaviour {
                 // skipped when the player is nearly dead.
                 if (GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerMovement>().PlayerHealth > 5)
                 {
-                    GameObject.Find("Canvas").transform.GetChild(1).GetChild(1).GetComponent<Animator>().SetTrigger("BloodSplatter");
+                    GameObject.Find("Canvas").transform.GetChild(0).GetChild(1).GetComponent<Animator>().SetTrigger("BloodSplatter");
                 }
             }
             else

@@ -595,9 +595,9 @@ public class HandleShooting : MonoBehaviour
 			Invoke("levelComplete", 2);
 			// EnemyState 2 enemies move on a spline and are stopped here so the corpse does not
 			// keep moving.
-			if (obj.GetComponent<EnemyBehavior>().EnemyState == 2)
+			if (obj.GetComponentInParent<EnemyBehavior>().EnemyState == 2)
 			{
-				obj.GetComponent<SWS.splineMove>().Stop();
+				obj.GetComponentInParent<SWS.splineMove>().Stop();
 			}
 		}
 		else

@@ -280,6 +280,7 @@ public class InputManager : MonoBehaviour
             GetComponent<Animator>().SetTrigger("Reload");
             GameObject.Find("reload").GetComponent<AudioSource>().Play();
             GetComponent<HandleShooting>().curBullets[1] = 1;
+            HandleShooting.isSniperEmpty = false;
             weapons[1].SetActive(true);
             CrosshairManager.instace.index = 0;
             CrosshairManager.instace.Start();

@@ -7,9 +7,13 @@ public class InvokeEnemies : MonoBehaviour {
     public GameObject DronePrefab;
 
     /// <summary>
-    /// Each enabled option fires once, 5 to 10 scaled seconds after start.
+    /// Each enabled option fires once, 5 to 10 scaled seconds after start. The options are the
+    /// level's choices, set by the level buttons.
     /// </summary>
     void Start () {
+
+        isEnemyVehicle = Level_Selection.isEnemyVehicle;
+        isEnemyDrone = Level_Selection.isEnemyDrone;
 
         if (isEnemyDrone) {
             EDrone();

@@ -19,8 +19,8 @@ public class LeaderBoardSample : MonoBehaviour {
 
 	private gameState gs;
 	public InputField maininput;
-	string PRIVATEURL = "http://dreamlo.com/lb/YOUR_PRIVATE_CODE";
-	string PUBLICURL = "https://leaderboard.example/";
+	public string PRIVATEURL = "http://dreamlo.com/lb/YOUR_PRIVATE_CODE";
+	public string PUBLICURL = "https://leaderboard.example/";
 	GUIStyle guiStyle = new GUIStyle();
 	string playerName="Guest";
 	public string playername="Guest";

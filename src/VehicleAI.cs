@@ -145,7 +145,7 @@ public class VehicleAI : MonoBehaviour {
                                 // The static shield flag stops damage only to the vehicle player;
                                 // the player on foot takes no account of it.
                                 if (MiniGun.isShieldAnim != true)
-                                    Player.GetComponent<VehiclePlayer>().PlayerHealth -= damage;
+                                    hit.transform.GetComponent<VehiclePlayer>().PlayerHealth -= damage;
                             }
                         }
                     }

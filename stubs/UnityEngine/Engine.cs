@@ -250,7 +250,9 @@ namespace UnityEngine
             if (args.Length == 1)
             {
                 Type pt = m.GetParameters()[0].ParameterType;
-                args[0] = arg == null || pt.IsInstanceOfType(arg) ? arg : Convert.ChangeType(arg, pt, System.Globalization.CultureInfo.InvariantCulture);
+                // A name given for a GameObject parameter (a particle hit's other object) is the active object of that name.
+                args[0] = arg == null || pt.IsInstanceOfType(arg) ? arg : pt == typeof(GameObject) && arg is string s ? GameObject.Find(s)
+                    : Convert.ChangeType(arg, pt, System.Globalization.CultureInfo.InvariantCulture);
             }
             Guard(target, method, () =>
             {
