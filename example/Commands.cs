@@ -79,14 +79,17 @@ public static class Commands
             ?? throw new ArgumentException("no active " + typeof(T).Name + " " + name);
     }
 
-    /// <summary>A tap selects the button and runs its onClick inside a frame, as the engine's input does.</summary>
+    /// <summary>A tap selects the button and runs its onClick inside a frame, as the engine's input does;
+    /// a scene it opens gets one frame to start.</summary>
     static string Tap(string name)
     {
         Button button = Active<Button>(name);
         if (!button.interactable) return name + " is not interactable";
         EventSystem.current.SetSelectedGameObject(button.gameObject);
         button.onClick.Invoke();
+        int loads = Engine.Loads;
         Engine.Frame();
+        if (Engine.Loads != loads) Engine.Frame();
         return "tapped " + name;
     }
 

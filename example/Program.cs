@@ -12,7 +12,7 @@ public static class Program
         Engine.Notify = Console.WriteLine;
         Scenes.Register(server.BaseUrl);
         Engine.Load(0);
-        Engine.Frame();
+        Engine.Run(0.1f);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {

@@ -215,7 +215,7 @@ public class GameTests : System.IDisposable
         Assert.Equal(2, Application.loadedLevel);
         Assert.Equal(1, Time.timeScale);
         Do("load 4", "run 0.1", "tap pause", "tap home");
-        Assert.Equal(0, Application.loadedLevel);
+        Assert.Equal(new[] { "load 0 Start", "load 1 Menu" }, Host.Notes.Skip(Host.Notes.Count - 2));
     }
 
     [Fact]

@@ -22,7 +22,7 @@ public static class Host
         if (server == null) server = LeaderboardServer.Start();
         Scenes.Register(server.BaseUrl);
         Engine.Load(0);
-        Engine.Frame();
+        Engine.Run(0.1f);
     }
 
     public static string Do(string command) { return Commands.Execute(command); }

@@ -18,6 +18,8 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by scripts, logged and passed over as the engine does.</summary>
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; internal set; }
+        /// <summary>How many scenes have been loaded, so the host can tell that a frame loaded one.</summary>
+        public static int Loads { get; private set; }
 
         internal class Routine { public IEnumerator body; public bool done; public float until; public WWW www; public Routine inner; public int frame; }
         internal class Pending { public string method; public float due; }
@@ -75,6 +77,7 @@ namespace UnityEngine
             foreach (GameObject go in all.ToList()) if (go.transform.parent == null && !go.keep && !go.destroyed) DestroyNow(go);
             destroys.RemoveAll(d => !d.target);
             EventSystem.current.SetSelectedGameObject(null);
+            Loads++;
             Application.loadedLevel = index;
             Application.loadedLevelName = sceneNames[index];
             Notify("load " + index + " " + sceneNames[index]);
