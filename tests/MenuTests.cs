@@ -51,6 +51,9 @@ public class MenuTests
         Assert.Equal(("soundOff", false), (Sprite("sound"), MainMenu.isSound));
         Tap("sound");
         Assert.Equal((0, "soundOn", false, true), (Pref("SOUND"), Sprite("sound"), AudioListener.pause, MainMenu.isSound));
+        AudioListener.pause = true;
+        Host.Do("load 4");
+        Assert.False(AudioListener.pause); // the choice carries into gameplay
     }
 
     [Fact]
