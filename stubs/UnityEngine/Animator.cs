@@ -14,8 +14,6 @@ namespace UnityEngine
     {
         public string name;
         public float length;
-        public float normalizedTime;
-        public bool IsName(string n) { return name == n; }
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -85,7 +83,6 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }

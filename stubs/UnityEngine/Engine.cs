@@ -96,7 +96,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = FrameTime;
             Time.frameDelta = FrameTime * Time.timeScale;
             Time.time += Time.frameDelta;
-            Time.unscaledTime += FrameTime;
             RunStarts();
 
             fixedAccumulator += FrameTime * Time.timeScale;

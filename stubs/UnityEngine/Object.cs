@@ -85,7 +85,6 @@ namespace UnityEngine
         {
             get { return activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -103,20 +102,10 @@ namespace UnityEngine
             Engine.ComponentAdded(c);
             return c;
         }
-        public Component AddComponent(Type type)
-        {
-            Component c = (Component)Activator.CreateInstance(type);
-            Attach(c);
-            Engine.ComponentAdded(c);
-            return c;
-        }
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t && !c.destroyed) return t; return default(T); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName, object value = null) { Engine.Send(this, methodName, value); }
 
         public static GameObject Find(string name)
         {
@@ -156,18 +145,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(transform, includeInactive, list);
-            return list.ToArray();
-        }
-        static void Collect<T>(Transform t, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-            list.AddRange(t.gameObject.GetComponents<T>());
-            foreach (Transform child in t.children) Collect(child, includeInactive, list);
-        }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -178,7 +155,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public void SendMessage(string methodName, object value = null) { Engine.Send(gameObject, methodName, value); }
 
         /// <summary>Copies the stand-in's own inner state when Instantiate clones this component.</summary>
         internal virtual void OnCloned() { }
@@ -197,7 +173,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -219,9 +194,6 @@ namespace UnityEngine
         {
             invokes.Add(new Engine.Pending { method = methodName, due = Time.time + time });
         }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(p => p.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(p => p.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -230,8 +202,6 @@ namespace UnityEngine
             Engine.Step(this, r);
             return new Coroutine { routine = r };
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.routine.done = true; }
-        public void StopAllCoroutines() { foreach (var r in routines) r.done = true; }
     }
 
     public class ScriptableObject : Object { }
@@ -312,24 +282,16 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
         /// <summary>The engine's old overload: turns about an axis through this object's position, angle in radians.</summary>
         public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
         public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d);
         }
-        public void Translate(Vector3 d) { localPosition += localRotation * d; }
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
         public float drag;
         public float angularDrag = 0.05f;
         public bool isKinematic;
-        public bool useGravity = true;
         public RigidbodyConstraints constraints;
 
         public bool freezeRotation
@@ -64,7 +63,6 @@ namespace UnityEngine
                 : mode == ForceMode.Impulse ? torque / mass : torque;
         }
         public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * torque, mode); }
-        public void MovePosition(Vector3 p) { transform.position = p; }
 
         internal void Step(float dt)
         {
@@ -247,7 +245,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public Transform transform
         {
             get
@@ -265,14 +262,12 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
         public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
         public GameObject gameObject { get { return transform.gameObject; } }
-        public Vector3 relativeVelocity;
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
@@ -365,9 +360,8 @@ namespace UnityEngine
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     bool moving = (ra != null && !ra.isKinematic && ra.velocity.sqrMagnitude > 0) || (rb != null && !rb.isKinematic && rb.velocity.sqrMagnitude > 0);
                     if (!moving) continue;
-                    Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
-                    Message(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = vb - va });
-                    Message(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = va - vb });
+                    Message(a, "OnCollisionEnter", new Collision { collider = b });
+                    Message(b, "OnCollisionEnter", new Collision { collider = a });
                 }
             }
         }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         /// <summary>Scaled seconds of this frame; inside FixedUpdate, the fixed step.</summary>
@@ -25,7 +24,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            timeScale = 1; fixedDeltaTime = 0.02f; time = 0; unscaledTime = 0; frameDelta = 0; frameCount = 0; inFixed = false;
+            timeScale = 1; fixedDeltaTime = 0.02f; time = 0; frameDelta = 0; frameCount = 0; inFixed = false;
         }
     }
 
@@ -65,7 +64,6 @@ namespace UnityEngine
         internal static void Reset() { axes.Clear(); current = new Touch[0]; }
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static int touchCount { get { return current.Length; } }
         public static Touch[] touches { get { return current.ToArray(); } }
         public static Touch GetTouch(int index) { return current[index]; }
@@ -105,7 +103,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { dirty |= Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); dirty = true; Save(); }
         public static IEnumerable<KeyValuePair<string, object>> All { get { return Values.OrderBy(kv => kv.Key, StringComparer.Ordinal); } }
 
@@ -141,10 +138,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Random
@@ -154,7 +148,6 @@ namespace UnityEngine
         /// <summary>Whole numbers: the upper bound is excluded (and min is returned when max is not above it).</summary>
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 
     public class Camera : Behaviour
@@ -188,7 +181,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { isPlaying = true; }
     }
 
     public static class AudioListener { public static bool pause; }
@@ -198,7 +190,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
     }
     public static class RenderSettings { public static Material skybox; }
 
@@ -206,7 +197,6 @@ namespace UnityEngine
     {
         public Material material;
         public Vector3[] positions = new Vector3[2];
-        public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, value); } }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         internal override void OnCloned() { positions = (Vector3[])positions.Clone(); }
     }
