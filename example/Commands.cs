@@ -97,7 +97,7 @@ public static class Commands
     {
         GameObject go = t.gameObject;
         var sb = new StringBuilder();
-        sb.Append(indent + go.name + (go.activeSelf ? "" : " (inactive)") + " tag=" + go.tag + " pos=" + t.position);
+        sb.Append(indent + go.name + (go.activeSelf ? "" : " (inactive)") + " tag=" + go.tag + " pos=" + t.position.ToString("F2") + " rot=" + t.eulerAngles.ToString("F2"));
         foreach (Component c in go.GetComponents<Component>())
         {
             string state = State(c);
@@ -119,7 +119,9 @@ public static class Commands
             case InputField field: return "text=\"" + field.text + "\"";
             case Animator a:
                 return "enabled=" + a.enabled + " state=" + Value(a.currentState) + " " + string.Join(" ", a.parameterValues.Select(p => p.Key + "=" + Value(p.Value)));
-            case AudioSource audio: return "playing=" + audio.isPlaying;
+            case AudioSource audio: return "playing=" + audio.isPlaying + " pitch=" + Value(audio.pitch);
+            case ParticleSystem particles: return "emitted=" + particles.emitted;
+            case EllipsoidParticleEmitter emitter: return "emitted=" + emitter.emitted;
             case Camera camera: return "enabled=" + camera.enabled + " fov=" + camera.fieldOfView.ToString(Invariant);
             case Rigidbody body: return "velocity=" + body.velocity;
             case Collider col: return "enabled=" + col.enabled;

@@ -358,7 +358,10 @@ public static partial class Scenes
         {
             GameObject p = Build.Obj(name, parent, true, "Player");
             p.layer = PlayerLayer;
-            Build.Animator(p, Build.State("Idle"), Build.State("Roll", "roll", 0.5f), Build.State("Running", "StartRunning", 0.5f),
+            // The run to the next cover is the running animation's root motion; it lasts until the roll there.
+            AnimatorState running = Build.State("Running", "StartRunning");
+            running.speed = 4;
+            Build.Animator(p, Build.State("Idle"), Build.State("Roll", "roll", 0.5f), running,
                 Build.State("Reloading", "Reload", 1), Build.State("Switching", "Switch", 0.5f),
                 Build.State("DeadS", "DeadS", 3, "Dead"), Build.State("DeadR", "DeadR", 3, "Dead"), Build.State("DeadP", "DeadP", 3, "Dead"),
                 Build.State("Dead", "Dead", 0, null, new StateMachineBehaviour[] { new Panelsmanager() }));

@@ -88,7 +88,7 @@ public class InputManager : MonoBehaviour
             states.lookHitPosition = states.lookPosition;
         }
 
-        curZ = Mathf.Lerp(curZ, actualZ, Time.deltaTime * 15f);
+        curZ = Mathf.Lerp(curZ, targetZ, Time.deltaTime * 15f);
         camTrans.localPosition = new Vector3(0, 0, curZ);
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player's state, written by InputManager and HandleShooting and read by movement,
-/// shooting and animation. Only onGround is worked out here.
+/// shooting and animation. Only onGround and reloading are worked out here.
 /// </summary>
 public class StatesManager : MonoBehaviour {
 
@@ -27,5 +27,7 @@ public class StatesManager : MonoBehaviour {
 		// A short ray down from just above the feet; layerMask is set by InputManager.
 		RaycastHit hit;
 		onGround = Physics.Raycast (transform.position + Vector3.up * 0.1f, Vector3.down, out hit, groundDistance, layerMask);
+		// Reloading lasts while the Animator plays the state that the Reload trigger leads to.
+		reloading = GetComponent<Animator> ().GetCurrentAnimatorStateInfo (0).IsName ("Reloading");
 	}
 }

@@ -43,7 +43,7 @@ public class GameTests : System.IDisposable
     static void AimAt(Vector3 p, string rigName = "CamRig")
     {
         Transform rig = Host.Find(rigName).transform;
-        Vector3 d = p - Camera.main.transform.position;
+        Vector3 d = p - rig.GetChild(0).position; // the camera sits on the pivot's forward line
         float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, pitch = -Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg;
         float tilt = rig.GetChild(0).localEulerAngles.x, rate = 1.5f * rig.GetComponent<FreeCameraLook>().sensitvity;
         if (tilt > 180) tilt -= 360;
@@ -126,7 +126,11 @@ public class GameTests : System.IDisposable
     public void J15AimAndShootTheRifleAndTheSniper()
     {
         Play(1, 1);
-        Do("tap aim", "run 0.1");
+        Transform camera = Host.Find("CamTrans").transform;
+        Do("run 0.5");
+        Assert.Equal(-2, camera.localPosition.z, 2);
+        Do("tap aim", "run 0.5");
+        Assert.Equal(-0.86f, camera.localPosition.z, 2);
         Assert.True(Red && Soldier.healthCanvas.activeSelf);
         AimAt(new Vector3(-4, 0.5f, 11.5f));
         Assert.False(Red);
@@ -297,7 +301,7 @@ public class GameTests : System.IDisposable
         Assert.Equal(x, vehicle.transform.position.x);
         Sniper();
         AimAt(vehicle.transform.position + new Vector3(0, 0.75f, 0));
-        for (int i = 0; i < 3 && vehicle; i++) Do("tap aim", "tap fire", "tap fireUp", "tap fire");
+        for (int i = 0; i < 3 && vehicle; i++) Do("tap aim", "tap fire", "tap fireUp", "tap fire", "run 1.1");
         Assert.False(vehicle);
         Assert.Equal(5, Get<EllipsoidParticleEmitter>("VehicleBlast(Clone)").emitted);
         Assert.Equal(3, GamePlayScript.EnemiesRemainig);
@@ -310,15 +314,17 @@ public class GameTests : System.IDisposable
         Assert.True(Active("HUD") && AnimationHandler.isHiding && Get<Animator>("Player").GetBool("isHiding"));
         Do("tap right");
         Assert.False(Active("HUD") || AnimationHandler.isHiding);
-        Do("axis Horizontal 1", "run 0.5");
+        Do("run 0.5");
         Transform player = Host.Find("Player").transform;
         Assert.True(Vector3.Angle(player.forward, Vector3.right) < 30);
         RunUntil(() => Active("HUD"), 2);
-        Do("axis Horizontal 0");
         Assert.True(AnimationHandler.isHiding);
         Assert.InRange(player.position.x, 3.2f, 4.8f);
-        Do("tap right");
+        Do("tap right", "run 1");
         Assert.True(Active("HUD"));
+        Assert.InRange(player.position.x, 3.2f, 4.8f);
+        Do("axis Horizontal -1", "run 0.5", "axis Horizontal 0");
+        Assert.True(player.position.x < 3 && Vector3.Angle(player.forward, Vector3.left) < 30);
         Player.PlayerHealth = 40;
         Do("run 3");
         Assert.Equal(0.4f, Get<Image>("HealthBar").fillAmount, 2);
@@ -410,15 +416,14 @@ public class GameTests : System.IDisposable
     public void J26CamerasFollowAndTurnAndTheMenuModelTouchCameraAndShakeRespond()
     {
         Host.Start();
-        Transform model = Host.Find("menuModel").transform;
         Do("touch 100 100", "touch 160 100", "run 0.02", "touch");
-        Assert.Equal(0.3f * Mathf.Rad2Deg, Quaternion.Angle(Quaternion.identity, model.rotation), 1);
+        Assert.StartsWith("menuModel tag=Untagged pos=(0.00, 0.00, 0.00) rot=(0.00, 342.81, 0.00)", Host.Do("show menuModel"));
 
         Play(1, 1);
         Transform rig = Host.Find("CamRig").transform, look = Host.Find("MouseLook").transform, touch = Host.Find("TouchCamera").transform;
-        Do("tap right", "axis Horizontal 1");
+        Do("tap right");
         RunUntil(() => Active("HUD"), 2);
-        Do("axis Horizontal 0", "run 1");
+        Do("run 1");
         Assert.Equal(Host.Find("Player").transform.position.x, rig.position.x, 1);
         Do("axis Mouse X 2", "axis Mouse Y 1", "run 0.1", "axis Mouse X 0", "axis Mouse Y 0");
         Assert.Equal(7.5f, rig.eulerAngles.y, 1);
@@ -458,13 +463,16 @@ public class GameTests : System.IDisposable
         Assert.Null(Host.Find("Casing(Clone)"));
         Do("send Player StartReloading", "run 0.02");
         Assert.Equal("Reloading", Get<Animator>("Player").currentState);
+        Do("run 0.5", "send Player StartReloading", "tap aim", "run 0.5");
+        Assert.Equal(0, Get<InputManager>("Player").mouse2); // no aiming in the middle of a reload, nor a second one
+        Assert.Equal("Idle", Get<Animator>("Player").currentState);
         Sniper();
         AimAt(Head);
         Shoot();
         Do("run 0.02");
         Assert.Equal("HeadShot", Get<Animator>("ShotSprite").currentState);
         Assert.True(Get<Animator>("ShotSprite").GetBool("IsVictory"));
-        Do("tap fire");
+        Do("tap fire", "run 1");
         AimAt(new Vector3(8, 1, 16));
         Shoot();
         Assert.Equal("Dying", Get<Animator>("Civilian1").currentState);
@@ -568,7 +576,9 @@ public class GameTests : System.IDisposable
         RunUntil(() => Gun.curBullets[0] == 30, 0.14f);
         Do("tap fireUp");
         Assert.Equal("Reloading", Get<Animator>("Player").currentState);
-        Do("tap fire", "tap fireUp", "tap reloadGun");
+        Do("tap fire", "tap fireUp");
+        Assert.Equal(30, Gun.curBullets[0]); // no shot in the middle of the reload
+        Do("run 1", "tap fire", "tap fireUp", "tap reloadGun");
         Assert.Equal(30, Gun.curBullets[0]);
         Assert.True(Get<AudioSource>("reload").isPlaying);
 
@@ -579,7 +589,7 @@ public class GameTests : System.IDisposable
         Assert.Equal(0, Get<InputManager>("Player").mouse2);
         Do("tap fire");
         Assert.Equal(1, Gun.curBullets[1]);
-        Do("tap aim", "tap fire", "tap fireUp");
+        Do("run 1.1", "tap aim", "tap fire", "tap fireUp");
         Assert.Equal(0, Gun.curBullets[1]);
     }
 

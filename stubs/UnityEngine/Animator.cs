@@ -3,6 +3,7 @@
 // wait on is the default, entered when the animator starts); it is left when its bool turns false,
 // when another state is entered, or after its length (going on to `next`). Its behaviours get
 // OnStateEnter, OnStateUpdate each frame and OnStateExit; its events are sent to the object's scripts.
+// A state with a speed moves its object forward along the ground at that speed while it lasts (root motion).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,6 +15,7 @@ namespace UnityEngine
     {
         public string name;
         public float length;
+        public bool IsName(string name) { return this.name == name; }
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -43,6 +45,8 @@ namespace UnityEngine
         /// <summary>Seconds until the state ends by itself; 0 keeps it until it is left.</summary>
         public float length;
         public string next;
+        /// <summary>Root motion: metres a second forward along the ground.</summary>
+        public float speed;
         public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
         public AnimationEvent[] events = new AnimationEvent[0];
 
@@ -89,6 +93,7 @@ namespace UnityEngine
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info; }
 
         AnimatorState[] States { get { return runtimeAnimatorController != null ? runtimeAnimatorController.states : new AnimatorState[0]; } }
         AnimatorStateInfo Info { get { return new AnimatorStateInfo { name = currentState, length = current != null ? current.length : 0 }; } }
@@ -125,7 +130,14 @@ namespace UnityEngine
                 Enter(States.FirstOrDefault(s => s.when == null));
             if (current == null) return;
 
-            stateTime += updateMode == AnimatorUpdateMode.UnscaledTime ? Engine.FrameTime : Engine.FrameTime * Time.timeScale;
+            float dt = updateMode == AnimatorUpdateMode.UnscaledTime ? Engine.FrameTime : Engine.FrameTime * Time.timeScale;
+            stateTime += dt;
+            if (current.speed != 0)
+            {
+                Vector3 forward = transform.forward;
+                forward.y = 0;
+                transform.position += forward.normalized * (current.speed * dt);
+            }
             AnimatorState here = current;
             while (eventsFired < here.events.Length && here.events.OrderBy(e => e.time).ElementAt(eventsFired).time <= stateTime + 1e-5f)
             {
