@@ -110,7 +110,8 @@ public static partial class Scenes
             Build.Obj("SpawnPoint" + n, Build.Obj("Spawn" + n, spawnPoints)).At(9, 0, 24);
 
             GameObject coverPoints = Build.Obj("HidePoints" + n, hidePoints, false);
-            for (int i = 0; i < 3; i++) Parts.Spot("Cover" + n + (char)('a' + i), coverPoints, "HidePoint", -4 + 4 * i, 0);
+            // The player's cover points lie on the ground, level with the player, so its turn toward them stays level.
+            for (int i = 0; i < 3; i++) Parts.Spot("Cover" + n + (char)('a' + i), coverPoints, "HidePoint", -4 + 4 * i, 0).At(-4 + 4 * i, 0, 0);
 
             GameObject vehicleGroup = Build.Obj("EnemyVehicles" + n, vehicles, false);
             vehicleGroup.Add<InvokeEnemies>().DronePrefab = drone;

@@ -68,8 +68,8 @@ public class AnimationHandler : MonoBehaviour
 			// HUD is indexed by mode, with mode 1 at index 0.
 			GamePlayScript.Instance.HUD[Level_Selection.currentMode - 1].SetActive(true);
 			isHiding = true;
-			// transform.rotation.x and .y here are quaternion components, not Euler angles.
-			transform.rotation = Quaternion.Euler(new Vector3(transform.rotation.x, transform.rotation.y, 0));
+			// Keeps the heading and pitch and drops any roll.
+			transform.rotation = Quaternion.Euler(new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 0));
 			anim.SetTrigger("roll");
 			anim.SetBool("isHiding", true);
 

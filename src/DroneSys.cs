@@ -23,6 +23,7 @@ public class DroneSys : MonoBehaviour {
 
     public Rigidbody bullets;
     public Material[] bulletsMaterial;
+    Material bulletMaterial;
 
 
     [SerializeField] Transform currentWaypoint;
@@ -62,8 +63,8 @@ public class DroneSys : MonoBehaviour {
         currentWaypoint = waypoint1.transform;
 
         // Random.Range with int bounds excludes the maximum, so this picks index 0 to 3 and
-        // bulletsMaterial needs at least four entries.
-        bullets.GetComponent<LineRenderer>().material = bulletsMaterial[Random.Range(0,4)];
+        // bulletsMaterial needs at least four entries. Each drone keeps its own pick for its bullets.
+        bulletMaterial = bulletsMaterial[Random.Range(0,4)];
         healthCanvas = GetComponentInChildren<Canvas>().transform.GetChild(0).gameObject;
         // Relies on the canvas hierarchy: child 0 holds the bar at 0/0/0 and the numeric label at
         // 1.
@@ -108,9 +109,8 @@ public class DroneSys : MonoBehaviour {
         if (!isAtPos)
             return;
 
-        // Int Random.Range excludes the maximum, so each axis is -1 or 0, offsetting the ray
-        // origin down or back by up to one unit.
-        randomFire = new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1));
+        // Offsets the ray origin by up to one unit along each axis, either way.
+        randomFire = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 
         RaycastHit hit;
 
@@ -125,7 +125,7 @@ public class DroneSys : MonoBehaviour {
             if (Physics.Raycast(BulletSpawnPoint.position + randomFire, direction, out hit, 100))
             {
                 
-                Debug.DrawLine(BulletSpawnPoint.position, direction);
+                Debug.DrawLine(BulletSpawnPoint.position, BulletSpawnPoint.position + direction);
                 if (hit.transform.tag == "Player")
                 {
                     if (hit.transform.GetComponent<PlayerMovement>().PlayerHealth > 0)
@@ -133,6 +133,7 @@ public class DroneSys : MonoBehaviour {
                         // One bullet per frame while the window is open, so the fire rate follows
                         // the frame rate.
                         Rigidbody bullet = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation) as Rigidbody;
+                        bullet.GetComponent<LineRenderer>().material = bulletMaterial;
                         bullet.velocity = (hit.point - BulletSpawnPoint.transform.position).normalized * 100;
                         bullet.rotation = Quaternion.LookRotation(bullet.velocity);
 
@@ -172,7 +173,7 @@ public class DroneSys : MonoBehaviour {
             if (Physics.Raycast(BulletSpawnPoint.position + randomFire, direction, out hit, 100))
             {
 
-                Debug.DrawLine(BulletSpawnPoint.position, direction);
+                Debug.DrawLine(BulletSpawnPoint.position, BulletSpawnPoint.position + direction);
 
                 if (hit.transform.tag == "VehiclePlayer")
                 {
@@ -180,6 +181,7 @@ public class DroneSys : MonoBehaviour {
                     {
                         
                         Rigidbody bullet = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation) as Rigidbody;
+                        bullet.GetComponent<LineRenderer>().material = bulletMaterial;
                         bullet.velocity = (hit.point - BulletSpawnPoint.transform.position).normalized * 100;
                         bullet.rotation = Quaternion.LookRotation(bullet.velocity);
 
@@ -210,13 +212,13 @@ public class DroneSys : MonoBehaviour {
     }
 
     /// <summary>
-    /// Each arrival at a waypoint starts another burst coroutine without stopping earlier ones, so
-    /// several can toggle isAtPos at once.
+    /// Each arrival at a waypoint starts the burst cycle afresh, in place of the one already running.
     /// </summary>
     void OnTriggerEnter(Collider _object)
     {
         if (_object.tag == "DroneWaypoint")
         {
+            StopAllCoroutines();
             StartCoroutine(ShootingRandomization());
 
             if (_object.transform == waypoint1)

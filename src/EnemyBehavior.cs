@@ -93,9 +93,9 @@ public class EnemyBehavior : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Once health drops below zero the soldier is frozen, loses its collider and the cover
+		// Once health drops to zero the soldier is frozen, loses its collider and the cover
 		// loops end on their next check.
-		if(Health < 0)
+		if(Health <= 0)
         {
             Health = 0;
             isDead = true;
@@ -103,7 +103,7 @@ public class EnemyBehavior : MonoBehaviour {
             rigid.constraints = RigidbodyConstraints.FreezeAll;
         }
         else
-        randomFire = new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1));
+        randomFire = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
 
 
         if (EnemyHealthBar.fillAmount != Health/100)
@@ -302,11 +302,11 @@ public class EnemyBehavior : MonoBehaviour {
                                     }
                                 }
                             }
-                            else if (hit.transform.tag == "block")
-                            {
-                                hit.transform.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-                                hit.transform.GetComponent<Rigidbody>().AddForce((transform.right.normalized * 2 + Vector3.up * 1.3f), ForceMode.Impulse);
-                            }
+                        }
+                        else if (hit.transform.tag == "block")
+                        {
+                            hit.transform.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
+                            hit.transform.GetComponent<Rigidbody>().AddForce((transform.right.normalized * 2 + Vector3.up * 1.3f), ForceMode.Impulse);
                         }
                     }
                 }
@@ -365,13 +365,14 @@ public class EnemyBehavior : MonoBehaviour {
     }
 
     /// <summary>
-    /// Arriving at a hide point starts the shorter cover cycle; a stationary soldier already
-    /// running ForWalkState gets a second loop on top.
+    /// Arriving at a hide point starts the shorter cover cycle in place of any cover loop already
+    /// running.
     /// </summary>
     void OnTriggerEnter(Collider obj)
     {
         if (obj.tag == "HidePoint")
         {
+            StopAllCoroutines();
             StartCoroutine(ForRunningState());
         }
     }

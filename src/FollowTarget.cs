@@ -23,6 +23,7 @@ public abstract class FollowTarget : MonoBehaviour {
         if (autoTargetPlayer) {
             // Looks for a new target when the old one is destroyed or inactive.
             if (target == null || !target.gameObject.activeSelf) {
+                target = null;
                 FindTargetPlayer();
             }
         }

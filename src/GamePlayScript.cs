@@ -355,9 +355,8 @@ public class GamePlayScript : MonoBehaviour {
                 stars[2].SetActive(true);
             }
 
-            // This is written whatever the comparison above decided, so a replay with fewer stars
-            // overwrites the saved count.
-            PlayerPrefs.SetInt("star" + (Level_Selection.currentLevel - 1), TotalStars);
+            // The saved count keeps the best run, so a replay with fewer stars leaves it.
+            PlayerPrefs.SetInt("star" + (Level_Selection.currentLevel - 1), Mathf.Max(PlayerPrefs.GetInt("star" + (Level_Selection.currentLevel - 1)), TotalStars));
 
             HUD[0].SetActive(false);
             HUD[1].SetActive(false);

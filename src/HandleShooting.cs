@@ -62,8 +62,8 @@ public class HandleShooting : MonoBehaviour
 		sniperDifficulties = PlayerPrefs.GetInt("sniper") == 0 ? Level_Selection.currentDifficulty :
 			PlayerPrefs.GetInt("sniper") == 1 ? Level_Selection.currentDifficulty / 1.5f :
 			PlayerPrefs.GetInt("sniper") == 2 ? Level_Selection.currentDifficulty / 1.75f :
-			PlayerPrefs.GetInt("sniper") == 3 ? Level_Selection.currentDifficulty / 3.5f :
-			PlayerPrefs.GetInt("sniper") == 4 ? Level_Selection.currentDifficulty / 3f :
+			PlayerPrefs.GetInt("sniper") == 3 ? Level_Selection.currentDifficulty / 3f :
+			PlayerPrefs.GetInt("sniper") == 4 ? Level_Selection.currentDifficulty / 3.5f :
 			PlayerPrefs.GetInt("sniper") == 5 ? Level_Selection.currentDifficulty / 4f :
 			Level_Selection.currentDifficulty / 5f;
 		// The rifle steps differ from the sniper ones; any level above 6 uses difficulty / 15.

@@ -288,8 +288,8 @@ public class InputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// selectedGun flips at once, so aim(false) and later input already see the new gun. Only the
-    /// model swap waits 0.5 s.
+    /// selectedGun flips at once, so aim(false) and later input already see the new gun; leaving
+    /// the sniper also hides its zoom slider. Only the model swap waits 0.5 s.
     /// </summary>
     public void SwitchWeapon()
     {
@@ -309,6 +309,7 @@ public class InputManager : MonoBehaviour
         {
             HandleShooting.selectedGun = "rifle";
             aim(false);
+            slider.gameObject.SetActive(false);
             CrosshairManager.instace.index = 0;
             CrosshairManager.instace.Start();
             Invoke("RifleSwitch", 0.5f);

@@ -89,11 +89,11 @@ public class MainMenu : MonoBehaviour {
         energyText.text = PlayerPrefs.GetInt("energy", 15).ToString();
 
         // Below 9 energy the wait panel shows "energyTimer" as a countdown. The fill is 1 minus
-        // timer/60: 45 gives 0.25 and 15 gives 0.75. A timer of 90 reads 01:30.
+        // timer/120: 45 gives 0.625 and 15 gives 0.875. A timer of 90 reads 01:30.
         if (PlayerPrefs.GetInt("energy", 15) < 9) {
 
             energyWaitPanel.SetActive(true);
-            energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = 1 - (float) PlayerPrefs.GetInt("energyTimer")/60;
+            energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = 1 - (float) PlayerPrefs.GetInt("energyTimer")/120;
 
             int minutes = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") / 60f);
             int seconds = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") - minutes * 60);
@@ -186,14 +186,14 @@ public class MainMenu : MonoBehaviour {
     }
     
     /// <summary>
-    /// Spends gold for 15 energy. Energy is read here without the 15 default, so an unsaved key
-    /// becomes 0 + 15 = 15. When gold is short, the gold purchase panel replaces the energy panel.
+    /// Spends gold for 15 energy. Energy is read with the 15 default, so an unsaved key becomes
+    /// 15 + 15 = 30. When gold is short, the gold purchase panel replaces the energy panel.
     /// </summary>
     public void energyThroughGold(int gold) {
 
         if (PlayerPrefs.GetInt("gold") >= gold) {
             PlayerPrefs.SetInt("gold", PlayerPrefs.GetInt("gold") - gold);
-            PlayerPrefs.SetInt("energy", PlayerPrefs.GetInt("energy") + 15);
+            PlayerPrefs.SetInt("energy", PlayerPrefs.GetInt("energy", 15) + 15);
 
             goldText.text = PlayerPrefs.GetInt("gold").ToString();
             energyText.text = PlayerPrefs.GetInt("energy").ToString();

@@ -80,10 +80,9 @@ public class Store : MonoBehaviour
         if (PlayerPrefs.GetInt("energy",15) < 9)
         {
             energyWaitPanel.SetActive(true);
-            // The timer is read as seconds, so the ring empties as it counts toward 60. For
-            // example, 45 gives a fill of 1 - 45/60 = 0.25. A value above 60 gives a negative
-            // fill, which the Image clamps to empty.
-            energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = (1 - ((float)PlayerPrefs.GetInt("energyTimer")/60));
+            // The timer is read as seconds of the 120-second wait, so the ring fills as it counts
+            // down. For example, 45 gives a fill of 1 - 45/120 = 0.625.
+            energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = (1 - ((float)PlayerPrefs.GetInt("energyTimer")/120));
             // Whole minutes in the stored seconds. For example, 75 gives 1.
             int minutes = Mathf.FloorToInt((float)PlayerPrefs.GetInt("energyTimer")/(float)60);
             // Seconds left after the whole minutes. For example, 75 - 60 gives 15.
@@ -643,7 +642,7 @@ public class Store : MonoBehaviour
             PowerText[1].text = "3/10";
             PowerText[2].text = "4/10";
             PowerText[3].text = "3/10";
-            PowerImage[0].fillAmount = 0.5f;
+            PowerImage[0].fillAmount = 0.2f;
             PowerImage[1].fillAmount = 0.3f;
             PowerImage[2].fillAmount = 0.4f;
             PowerImage[3].fillAmount = 0.3f;
@@ -850,7 +849,7 @@ public class Store : MonoBehaviour
             PowerImage[0].fillAmount = 0.9f;
             PowerImage[1].fillAmount = 1f;
             PowerImage[2].fillAmount = 0.9f;
-            PowerImage[3].fillAmount = 0.9f;
+            PowerImage[3].fillAmount = 1f;
             if (isRifle == false)
             {
                 if (PlayerPrefs.GetInt("s_" + SliderMenu.currentweapon) == 1)

@@ -19,6 +19,7 @@ public class VehicleAI : MonoBehaviour {
 
     public Rigidbody bullets;
     public Material[] bulletsMaterial;
+    Material bulletMaterial;
 
     [SerializeField] private bool isAtPos;
     public GameObject Explosive;
@@ -36,10 +37,9 @@ public class VehicleAI : MonoBehaviour {
         _MiniGun = transform.GetChild(3).gameObject;
         Player = GameObject.FindGameObjectWithTag("Player");
         rigid = GetComponent<Rigidbody>();
-        // Assigns to the bullet prefab itself, so every enemy changes the material shared by all
-        // later clones; the random index is 0 to 3, so bulletsMaterial needs at least four
-        // entries.
-        bullets.GetComponent<LineRenderer>().material = bulletsMaterial[Random.Range(0,4)];
+        // Each enemy keeps its own pick for the bullets it fires; the random index is 0 to 3, so
+        // bulletsMaterial needs at least four entries.
+        bulletMaterial = bulletsMaterial[Random.Range(0,4)];
         healthCanvas = gameObject.GetComponentInChildren<Canvas>().transform.GetChild(0).gameObject;
         EnemyHealthBar = gameObject.GetComponentInChildren<Canvas>().gameObject.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<Image>();
         EnemyFloatingHealth = gameObject.GetComponentInChildren<Canvas>().gameObject.transform.GetChild(0).GetChild(1).gameObject;
@@ -85,19 +85,19 @@ public class VehicleAI : MonoBehaviour {
 
         else
         {
-            // Random.Range on ints excludes the maximum, so each axis is -1 or 0 and the ray start
-            // only moves toward negative axes.
-            randomFire = new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1));
+            // Moves the ray start by up to one unit along each axis, either way.
+            randomFire = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), Random.Range(-1f, 1f));
             Vector3 direction = Player.transform.position + new Vector3(0, Random.Range(1f, 1.5f), 0) - BulletSpawnPoint.position;
 
             RaycastHit hit;
             // The visible bullet and any damage happen only when this 100-unit ray hits something.
             if (Physics.Raycast(BulletSpawnPoint.position + randomFire, direction, out hit, 100f))
             {
-                Debug.DrawLine(BulletSpawnPoint.position, direction);
+                Debug.DrawLine(BulletSpawnPoint.position, BulletSpawnPoint.position + direction);
                 if (hit.transform.tag == "Player" && hit.transform.GetComponent<PlayerMovement>().PlayerHealth > 0f)
                 {
                     Rigidbody rocketClone = (Rigidbody)Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
+                    rocketClone.GetComponent<LineRenderer>().material = bulletMaterial;
                     rocketClone.velocity = (hit.point-BulletSpawnPoint.transform.position).normalized * 100f;
                     rocketClone.rotation = Quaternion.LookRotation(rocketClone.velocity);
                     MuzzleFlash.GetComponent<ParticleSystem>().Emit(1000);
@@ -131,6 +131,7 @@ public class VehicleAI : MonoBehaviour {
                     if (hit.transform.tag == "VehiclePlayer" && hit.transform.GetComponent<VehiclePlayer>().PlayerHealth > 0f)
                     {
                         Rigidbody rocketClone = (Rigidbody)Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
+                    rocketClone.GetComponent<LineRenderer>().material = bulletMaterial;
                         rocketClone.velocity = (hit.point-BulletSpawnPoint.transform.position).normalized * 100f;
                         rocketClone.rotation = Quaternion.LookRotation(rocketClone.velocity);
                         MuzzleFlash.GetComponent<ParticleSystem>().Emit(1000);

@@ -95,8 +95,8 @@ public class lottery : MonoBehaviour
         {
 
             energyWaitPanel.SetActive(true);
-            // For example, an energyTimer of 30 gives 1 - 30/60 = 0.5.
-            energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = 1 - (PlayerPrefs.GetInt("energyTimer") / 60f);
+            // For example, an energyTimer of 30 gives 1 - 30/120 = 0.75.
+            energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = 1 - (PlayerPrefs.GetInt("energyTimer") / 120f);
 
             int Hours = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") / 60f);
             int Totalseconds = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") - Hours * 60);
@@ -132,7 +132,7 @@ public class lottery : MonoBehaviour
             Invoke("stop", Random.Range(3f, 7f));
 
             // One spin is used whether it came from stock or from BuySpin.
-            PlayerPrefs.SetInt("spin", PlayerPrefs.GetInt("spin") - 1);
+            PlayerPrefs.SetInt("spin", PlayerPrefs.GetInt("spin", 1) - 1);
             if (PlayerPrefs.GetInt("spin") > 0)
             {
                 SpinButton.interactable = true;
@@ -197,13 +197,13 @@ public class lottery : MonoBehaviour
     }
 
     /// <summary>
-    /// preferences is the PlayerPrefs key to increase ("cash", "gold" or "energy"). index is the
-    /// 1-based sector number.
+    /// preferences is the PlayerPrefs key to increase ("cash", "gold" or "energy"; energy counts
+    /// as 15 while unsaved, as everywhere). index is the 1-based sector number.
     /// </summary>
     void GiveReward(string preferences, int reward, int index)
     {
         print("yes");
-        PlayerPrefs.SetInt(preferences, PlayerPrefs.GetInt(preferences) + reward);
+        PlayerPrefs.SetInt(preferences, PlayerPrefs.GetInt(preferences, preferences == "energy" ? 15 : 0) + reward);
         transform.GetChild(0).GetChild(index - 1).GetComponent<Animator>().SetTrigger("prize");
         CashText.text = PlayerPrefs.GetInt("cash").ToString();
         GoldText.text = PlayerPrefs.GetInt("gold").ToString();
@@ -271,7 +271,7 @@ public class lottery : MonoBehaviour
             if (PlayerPrefs.GetInt("gold") >= gold)
             {
                 PlayerPrefs.SetInt("gold", PlayerPrefs.GetInt("gold") - gold);
-                PlayerPrefs.SetInt("energy", PlayerPrefs.GetInt("energy") + 15);
+                PlayerPrefs.SetInt("energy", PlayerPrefs.GetInt("energy", 15) + 15);
                 GoldText.text = PlayerPrefs.GetInt("gold").ToString();
                 EnergyText.text = PlayerPrefs.GetInt("energy").ToString();
                 BackInapp();

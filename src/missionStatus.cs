@@ -76,7 +76,7 @@ public class missionStatus : MonoBehaviour
 	public void energyThroughGold(int gold){
 		if (PlayerPrefs.GetInt("gold")>= gold) {
 			PlayerPrefs.SetInt("gold", (PlayerPrefs.GetInt("gold")-gold));
-			PlayerPrefs.SetInt ("energy",PlayerPrefs.GetInt ("energy")+15);
+			PlayerPrefs.SetInt ("energy",PlayerPrefs.GetInt ("energy", 15)+15);
 			goldText.text = PlayerPrefs.GetInt("gold").ToString();
 			energyText.text = PlayerPrefs.GetInt ("energy").ToString();
 			BackInapp ();
@@ -87,11 +87,11 @@ public class missionStatus : MonoBehaviour
 	}
 	public void CheckEnergy2(){
 		energyText.text = PlayerPrefs.GetInt ("energy", 15).ToString ();
-		// Below 9 energy the wait panel shows energyTimer as seconds of a minute: 45 gives fill
-		// 0.25 and "00:45".
+		// Below 9 energy the wait panel shows energyTimer, the seconds left of the 120-second wait:
+		// 45 gives fill 0.625 and "00:45".
 		if (PlayerPrefs.GetInt ("energy", 15) < 9) {
 			energyWaitPanel.SetActive (true);
-			energyWaitPanel.transform.GetChild (0).GetComponent<Image> ().fillAmount = 1 - ((float)PlayerPrefs.GetInt ("energyTimer") / 60);
+			energyWaitPanel.transform.GetChild (0).GetComponent<Image> ().fillAmount = 1 - ((float)PlayerPrefs.GetInt ("energyTimer") / 120);
 			int temp = Mathf.FloorToInt ((float)PlayerPrefs.GetInt ("energyTimer")/60);
 			int temp2 = Mathf.FloorToInt (PlayerPrefs.GetInt ("energyTimer") - temp * 60);
 			energyWaitPanel.transform.GetChild (1).GetComponent<Text> ().text = string.Format ("{00:00}:{01:00}", temp, temp2);

@@ -153,6 +153,8 @@ public class GameTests : System.IDisposable
         Assert.Equal(15, Camera.main.fieldOfView, 0);
         Do("tap fire", "tap fireUp");
         Assert.Equal(0, Gun.curBullets[1]);
+        Do("tap switch", "run 0.6");
+        Assert.True(Active("RifleHand") && !Active("zoom"));
     }
 
     [Fact]
@@ -266,6 +268,11 @@ public class GameTests : System.IDisposable
         Assert.True(Span(flash, false, 10));
         Assert.True(drone.position.x > -6);
         Assert.True(Vector3.Angle(drone.forward, Host.Find("Player").transform.position - drone.position) < 1);
+        foreach (int side in new[] { 1, -1, 1 }) // each arrival starts the bursts afresh: 2 s or more of fire
+        {
+            RunUntil(() => drone.position.x * side > 5, 7);
+            Assert.True(Enumerable.Range(0, 4).All(i => Span(flash, true, 1)));
+        }
         Sniper();
         Vector3 from = drone.position;
         Do("run 0.02");
@@ -318,7 +325,7 @@ public class GameTests : System.IDisposable
         Transform player = Host.Find("Player").transform;
         Assert.True(Vector3.Angle(player.forward, Vector3.right) < 30);
         RunUntil(() => Active("HUD"), 2);
-        Assert.True(AnimationHandler.isHiding);
+        Assert.True(AnimationHandler.isHiding && Vector3.Angle(player.forward, Vector3.right) < 30); // the roll keeps the heading
         Assert.InRange(player.position.x, 3.2f, 4.8f);
         Do("tap right", "run 1");
         Assert.True(Active("HUD"));
@@ -333,7 +340,7 @@ public class GameTests : System.IDisposable
     [Fact]
     public void J23GrenadesLandAtTheHidingPlayerExplodeAndHurtTenAHit()
     {
-        Play(1, 1, seed: 10); // the soldier's second cover rolls the one-in-five throw
+        Play(1, 1, seed: 14); // seed 14: an early cover rolls the one-in-five throw
         Player.PlayerHealth = 1e6f;
         AimAt(Body);
         Shoot();
@@ -485,7 +492,7 @@ public class GameTests : System.IDisposable
     [InlineData(false, true, 0, 0, 1, 5, 15)]
     [InlineData(true, false, 0, 0, 1, 50, 75)]
     [InlineData(true, false, 0, 2, 3, 29.16, 43.75)]
-    [InlineData(true, false, 0, 3, 3, 58.33, 87.5)]
+    [InlineData(true, false, 0, 3, 3, 50, 75)]
     public void ShotDamageFollowsWeaponUpgradeAndDifficulty(bool sniper, bool head, int rifle, int sniperLevel, float difficulty, double min, double max)
     {
         Play(1, 1, difficulty: difficulty, rifle: rifle, sniper: sniperLevel);
@@ -522,6 +529,21 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
+    public void EnemyShotsKnockABlockInTheirWayLoose()
+    {
+        Play(1, 1);
+        Rigidbody block = Get<Rigidbody>("Block");
+        block.transform.position = new Vector3(0, 1.3f, 10); // between the soldier and the player
+        AimAt(new Vector3(8, 2, 31.5f));
+        Shoot();
+        Assert.Equal(RigidbodyConstraints.FreezeAll, block.constraints);
+        Do("send Soldier1 PlayAnim");
+        RunUntil(() => block.constraints == RigidbodyConstraints.None, 1);
+        Assert.NotEqual(Vector3.zero, block.velocity);
+        Assert.Equal(100, Player.PlayerHealth);
+    }
+
+    [Fact]
     public void FinalHeadShotStopsAMovingEnemyAndCompletesTheLevel()
     {
         Play(1, 1, 2);
@@ -548,7 +570,7 @@ public class GameTests : System.IDisposable
         Play(3, 1);
         PlayerPrefs.SetInt("levels", 5);
         int cash = PlayerPrefs.GetInt("cash"), gold = PlayerPrefs.GetInt("gold"), score = PlayerPrefs.GetInt("Completedscore");
-        foreach (var (mode, limit, stars, paid) in new[] { (1, 100f, 2, true), (1, 0f, 1, false), (2, 100f, 3, true) })
+        foreach (var (mode, limit, stars, paid, best) in new[] { (1, 100f, 2, true, 2), (1, 0f, 1, false, 2), (2, 100f, 3, true, 3) })
         {
             Level_Selection.currentMode = mode; Level_Selection.currentTime = limit;
             Do("load 4", "run 0.1", "send GamePlay LevelComplete");
@@ -556,7 +578,7 @@ public class GameTests : System.IDisposable
             Assert.Equal((stars * 200).ToString(), Get<Text>("Cash").text);
             Assert.Equal((stars == 1 ? 2 : stars == 2 ? 5 : 7).ToString(), Get<Text>("Gold").text);
             if (paid) { cash += stars * 200; gold += stars == 1 ? 2 : stars == 2 ? 5 : 7; }
-            Assert.Equal(new[] { cash, gold, stars }, new[] { "cash", "gold", "star2" }.Select(k => PlayerPrefs.GetInt(k)));
+            Assert.Equal(new[] { cash, gold, best }, new[] { "cash", "gold", "star2" }.Select(k => PlayerPrefs.GetInt(k)));
         }
         Assert.Equal(new[] { 5, score }, new[] { "levels", "Completedscore" }.Select(k => PlayerPrefs.GetInt(k)));
     }

@@ -130,7 +130,7 @@ public class MenuTests
             Assert.True(Active("energyWaitPanel"));
             Assert.Equal("8", Text("energyText"));
             Assert.Matches("^00:2[89]$", Text("energyTime"));
-            Assert.Equal(1 - Pref("energyTimer") / 60f, Host.Find<Image>("ring").fillAmount, 3);
+            Assert.Equal(1 - Pref("energyTimer") / 120f, Host.Find<Image>("ring").fillAmount, 3);
             if (path.Length == 1) { Tap("back"); Host.Do("run 0.1"); }
         }
         Host.Do("run 30");
@@ -335,5 +335,10 @@ public class MenuTests
         Tap("backBoard");
         Host.Do("run 0.1");
         Assert.Equal(("", false), (Host.Do("gui"), Active("bgload")));
+        Host.Do("type nameInput |"); // a board line with no name field is skipped
+        Tap("save");
+        Host.Do("run 0.1");
+        Assert.Contains("MenuTester 4200", Host.Do("gui").Split('\n'));
+        Assert.Empty(Engine.Errors);
     }
 }

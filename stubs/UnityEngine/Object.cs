@@ -202,6 +202,11 @@ namespace UnityEngine
             Engine.Step(this, r);
             return new Coroutine { routine = r };
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Engine.Routine r in routines) r.done = true;
+        }
     }
 
     public class ScriptableObject : Object { }
