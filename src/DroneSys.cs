@@ -132,7 +132,7 @@ public class DroneSys : MonoBehaviour {
                     {
                         // One bullet per frame while the window is open, so the fire rate follows
                         // the frame rate.
-                        Rigidbody bullet = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation) as Rigidbody;
+                        Rigidbody bullet = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
                         bullet.GetComponent<LineRenderer>().material = bulletMaterial;
                         bullet.velocity = (hit.point - BulletSpawnPoint.transform.position).normalized * 100;
                         bullet.rotation = Quaternion.LookRotation(bullet.velocity);
@@ -180,7 +180,7 @@ public class DroneSys : MonoBehaviour {
                     if (hit.transform.GetComponent<VehiclePlayer>().PlayerHealth > 0)
                     {
                         
-                        Rigidbody bullet = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation) as Rigidbody;
+                        Rigidbody bullet = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
                         bullet.GetComponent<LineRenderer>().material = bulletMaterial;
                         bullet.velocity = (hit.point - BulletSpawnPoint.transform.position).normalized * 100;
                         bullet.rotation = Quaternion.LookRotation(bullet.velocity);

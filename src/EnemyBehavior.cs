@@ -214,7 +214,7 @@ public class EnemyBehavior : MonoBehaviour {
                             {
 
                                 print(hit.collider.name);
-                                Rigidbody bullet = Instantiate(Bullet, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation) as Rigidbody;
+                                Rigidbody bullet = Instantiate(Bullet, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
                                 bullet.velocity = (hit.point - BulletSpawnPoint.transform.position).normalized * 100;
                                 bullet.rotation = Quaternion.LookRotation(bullet.velocity);
 
@@ -275,7 +275,7 @@ public class EnemyBehavior : MonoBehaviour {
                             else if (weapons == Weapon.Rifle)
                             {
 
-                                Rigidbody bullet = Instantiate(Bullet, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation) as Rigidbody;
+                                Rigidbody bullet = Instantiate(Bullet, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
                                 bullet.velocity = (hit.point - BulletSpawnPoint.transform.position).normalized * 100;
                                 bullet.rotation = Quaternion.LookRotation(bullet.velocity);
 

@@ -379,7 +379,7 @@ public class GamePlayScript : MonoBehaviour {
         int num = UnityEngine.Random.Range(0, 2);
         print(num);
 
-        GameObject clone = Instantiate(Enemies, instantiatePoint.transform.GetChild(Level_Selection.currentLevel - 1).GetChild(0).position, Quaternion.identity) as GameObject;
+        GameObject clone = Instantiate(Enemies, instantiatePoint.transform.GetChild(Level_Selection.currentLevel - 1).GetChild(0).position, Quaternion.identity);
         clone.GetComponent<EnemyBehavior>().PathName[0] = WayPoints.transform.GetChild(Level_Selection.currentLevel - 1).GetChild(0).name;
         clone.GetComponent<EnemyBehavior>().PathName[1] = WayPoints.transform.GetChild(Level_Selection.currentLevel - 1).GetChild(1).name;
 
@@ -401,7 +401,7 @@ public class GamePlayScript : MonoBehaviour {
     /// </summary>
     public void InstantiateEnemyDrones () {
 
-        GameObject clone = Instantiate(Drone, Drone.transform.position, Quaternion.identity) as GameObject;
+        Instantiate(Drone, Drone.transform.position, Quaternion.identity);
 
     }
 

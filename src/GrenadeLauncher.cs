@@ -21,7 +21,7 @@ public class GrenadeLauncher : StateMachineBehaviour
 		// explosive half a unit below the player.
 		if (Level_Selection.currentMode == 1) {
 			if (i == 3 && GameObject.FindGameObjectWithTag("Player").GetComponent<Animator>().GetBool("isHiding")) {
-				Instantiate (ExplosiveGenerator, GameObject.FindGameObjectWithTag ("Player").transform.position+new Vector3(0,0,0),	Quaternion.identity);
+				Instantiate (ExplosiveGenerator, GameObject.FindGameObjectWithTag ("Player").transform.position,	Quaternion.identity);
 				animator.SetTrigger ("ThrowGrenade");
 			}
 
@@ -30,7 +30,7 @@ public class GrenadeLauncher : StateMachineBehaviour
 		{
 
 			if (i == 3 ) {
-				Instantiate (ExplosiveGenerator,GameObject.FindGameObjectWithTag ("Player").transform.position+new Vector3(0,-0.5f,0)+new Vector3(0,0,0),	Quaternion.identity);
+				Instantiate (ExplosiveGenerator,GameObject.FindGameObjectWithTag ("Player").transform.position+new Vector3(0,-0.5f,0),	Quaternion.identity);
 				animator.SetTrigger ("ThrowGrenade");
 			}
 

@@ -215,7 +215,7 @@ public class HandleShooting : MonoBehaviour
 							emptyGun = false;
 
 							// Spawn the bullet
-							GameObject go = (GameObject)Instantiate(casingPrefab, caseSpawn.position, caseSpawn.rotation);
+							GameObject go = Instantiate(casingPrefab, caseSpawn.position, caseSpawn.rotation);
 							Rigidbody instantiatedBullet = go.GetComponent<Rigidbody>();
 							// Throws the spent casing sideways and up; this is separate from the
 							// bullet the raycast spawns.
@@ -356,7 +356,7 @@ public class HandleShooting : MonoBehaviour
 				Invoke("destroySlowMotion", 0.05f);
 				flashSlowMotion.gameObject.SetActive(true);
 				isSlowMoTrue = true;
-				Rigidbody instantiatedBullet = (Rigidbody)Instantiate(bulletS, bulletSpawnPoint.transform.position, bulletSpawnPoint.transform.rotation);
+				Rigidbody instantiatedBullet = Instantiate(bulletS, bulletSpawnPoint.transform.position, bulletSpawnPoint.transform.rotation);
 				// The slow-motion bullet flies at half muzzle speed toward the hit point, and only
 				// the slow-motion path spawns bulletS.
 				instantiatedBullet.velocity = (hit.point - bulletSpawnPoint.transform.position).normalized * muzzleVelocity / 2;
@@ -370,13 +370,13 @@ public class HandleShooting : MonoBehaviour
 				//spawnBullets
 				if (selectedGun == "rifle")
 				{
-					Rigidbody instantiatedBullet = (Rigidbody)Instantiate(bullet, bulletSpawnPoint.transform.position, bulletSpawnPoint.transform.rotation);
+					Rigidbody instantiatedBullet = Instantiate(bullet, bulletSpawnPoint.transform.position, bulletSpawnPoint.transform.rotation);
 					instantiatedBullet.velocity = (hit.point - bulletSpawnPoint.transform.position).normalized * muzzleVelocity;
 					instantiatedBullet.rotation = Quaternion.LookRotation(instantiatedBullet.velocity);
 				}
 				if (hit.transform.tag == "obstacle")
 				{
-					GameObject go = (GameObject)Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
+					Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
 					// An existing bullet hole that is hit again grows a little instead of getting
 					// a new decal.
 					if (hit.transform.name == "BulletHoleTexture")
@@ -390,11 +390,11 @@ public class HandleShooting : MonoBehaviour
 				}
 				else if (hit.transform.tag == "Container")
 				{
-					GameObject go = (GameObject)Instantiate(smokePArticle[2], hit.point, Quaternion.identity);
+					Instantiate(smokePArticle[2], hit.point, Quaternion.identity);
 				}
 				else if (hit.transform.tag == "block")
 				{
-					GameObject go = (GameObject)Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
+					GameObject go = Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
 					// Blocks are freed from their constraints and knocked over by the impact.
 					hit.transform.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 					hit.transform.GetComponent<Rigidbody>().AddForce(transform.right.normalized * 2 + Vector3.up * 1.3f, ForceMode.Impulse);
@@ -407,7 +407,7 @@ public class HandleShooting : MonoBehaviour
 				if (hit.collider.tag == "EnemyBody" && hit.transform.GetComponent<EnemyBehavior>().Health > 0)
 				{
 					GamePlayScript.starBodyShot = 1;
-					GameObject go = (GameObject)Instantiate(smokePArticle[1], hit.point, Quaternion.identity);
+					Instantiate(smokePArticle[1], hit.point, Quaternion.identity);
 					hit.transform.GetComponent<EnemyBehavior>().healthCanvas.transform.GetChild(1).GetComponent<Animator>().SetTrigger("ShowHealth");
 					CrossHair.transform.GetChild(2).GetComponent<Animator>().SetTrigger("isShooting");
 					// sniper
@@ -439,7 +439,7 @@ public class HandleShooting : MonoBehaviour
 				else if (hit.collider.tag == "EnemyHead" && hit.transform.GetComponentInParent<EnemyBehavior>().Health > 0)
 				{
 					GamePlayScript.starHeadShot = 1;
-					GameObject go = (GameObject)Instantiate(smokePArticle[1], hit.point, Quaternion.identity);
+					Instantiate(smokePArticle[1], hit.point, Quaternion.identity);
 					CrossHair.transform.GetChild(2).GetComponent<Animator>().SetTrigger("isShooting");
 					hit.transform.GetComponentInParent<EnemyBehavior>().healthCanvas.transform.GetChild(1).GetComponent<Animator>().SetTrigger("ShowHealth");
 
@@ -475,13 +475,13 @@ public class HandleShooting : MonoBehaviour
 						// run the head shot sound
 						GameObject.Find("headShot").GetComponent<AudioSource>().Play();
 						print(GameObject.Find("headShot").GetComponent<AudioSource>().clip);
-						print(hit.transform.tag + ", " + hit.transform.transform.GetComponentInParent<EnemyBehavior>().Health);
+						print(hit.transform.tag + ", " + hit.transform.GetComponentInParent<EnemyBehavior>().Health);
 					}
 				}
 				// hitting a drone 
 				else if (hit.collider.tag == "drone" && hit.transform.GetComponent<DroneSys>().Health > 0)
 				{
-					GameObject go = (GameObject)Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
+					Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
 					hit.transform.GetComponent<DroneSys>().healthCanvas.transform.GetChild(1).GetComponent<Animator>().SetTrigger("ShowHealth");
 					CrossHair.transform.GetChild(2).GetComponent<Animator>().SetTrigger("isShooting");
 					// sniper
@@ -497,12 +497,12 @@ public class HandleShooting : MonoBehaviour
 					if (hit.transform.GetComponent<DroneSys>().Health <= 0)
 					{
 						hit.transform.GetChild(1).GetComponent<Animator>().enabled = false;
-						GameObject go1 = (GameObject)Instantiate(hit.transform.GetComponent<DroneSys>().Explosive, hit.point, Quaternion.identity);
+						GameObject explosion = Instantiate(hit.transform.GetComponent<DroneSys>().Explosive, hit.point, Quaternion.identity);
 						// Drones count toward EnemiesRemainig; vehicles below never decrease it.
-						go1.GetComponent<EllipsoidParticleEmitter>().Emit(5);
+						explosion.GetComponent<EllipsoidParticleEmitter>().Emit(5);
 						GamePlayScript.EnemiesRemainig--;
 						Destroy(hit.transform.gameObject);
-						Destroy(go1, 5f);
+						Destroy(explosion, 5f);
 
 					}
 				}
@@ -510,7 +510,7 @@ public class HandleShooting : MonoBehaviour
 				// hitting the Vehicle
 				else if (hit.collider.tag == "EnemyVehicle" && hit.transform.GetComponent<VehicleAI>().Health > 0)
 				{
-					GameObject go = (GameObject)Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
+					Instantiate(smokePArticle[0], hit.point, Quaternion.identity);
 					CrossHair.transform.GetChild(2).GetComponent<Animator>().SetTrigger("isShooting");
 					hit.transform.GetComponent<VehicleAI>().healthCanvas.transform.GetChild(1).GetComponent<Animator>().SetTrigger("ShowHealth");
 					// sniper
@@ -525,10 +525,10 @@ public class HandleShooting : MonoBehaviour
 					// vehicle died
 					if (hit.transform.GetComponent<VehicleAI>().Health <= 0)
 					{
-						GameObject go1 = (GameObject)Instantiate(hit.transform.GetComponent<VehicleAI>().Explosive, hit.point, Quaternion.identity);
-						go1.GetComponent<EllipsoidParticleEmitter>().Emit(5);
+						GameObject explosion = Instantiate(hit.transform.GetComponent<VehicleAI>().Explosive, hit.point, Quaternion.identity);
+						explosion.GetComponent<EllipsoidParticleEmitter>().Emit(5);
 						Destroy(hit.transform.gameObject);
-						Destroy(go1, 5f);
+						Destroy(explosion, 5f);
 
 					}
 				}

@@ -79,7 +79,7 @@ public class InputManager : MonoBehaviour
         states.lookPosition = ray.GetPoint(20);
 
         RaycastHit hit;
-        if (Physics.Raycast(ray.origin, ray.direction, out hit, 100, (int)layerMask))
+        if (Physics.Raycast(ray.origin, ray.direction, out hit, 100, layerMask))
         {
             states.lookHitPosition = hit.point;
         }

@@ -84,9 +84,9 @@ public class Store : MonoBehaviour
             // down. For example, 45 gives a fill of 1 - 45/120 = 0.625.
             energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = (1 - ((float)PlayerPrefs.GetInt("energyTimer")/120));
             // Whole minutes in the stored seconds. For example, 75 gives 1.
-            int minutes = Mathf.FloorToInt((float)PlayerPrefs.GetInt("energyTimer")/(float)60);
+            int minutes = Mathf.FloorToInt((float)PlayerPrefs.GetInt("energyTimer")/60);
             // Seconds left after the whole minutes. For example, 75 - 60 gives 15.
-            int seconds = Mathf.FloorToInt((float)PlayerPrefs.GetInt("energyTimer")-(float)(minutes*60));
+            int seconds = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer")-minutes*60);
             // Both parts are padded to two digits. For example, 1 minute and 5 seconds shows as
             // "01:05".
             energyWaitPanel.transform.GetChild(1).GetComponent<Text>().text = string.Format("{00:00}:{01:00}", minutes, seconds);

@@ -96,7 +96,7 @@ public class VehicleAI : MonoBehaviour {
                 Debug.DrawLine(BulletSpawnPoint.position, BulletSpawnPoint.position + direction);
                 if (hit.transform.tag == "Player" && hit.transform.GetComponent<PlayerMovement>().PlayerHealth > 0f)
                 {
-                    Rigidbody rocketClone = (Rigidbody)Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
+                    Rigidbody rocketClone = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
                     rocketClone.GetComponent<LineRenderer>().material = bulletMaterial;
                     rocketClone.velocity = (hit.point-BulletSpawnPoint.transform.position).normalized * 100f;
                     rocketClone.rotation = Quaternion.LookRotation(rocketClone.velocity);
@@ -130,8 +130,8 @@ public class VehicleAI : MonoBehaviour {
                 {
                     if (hit.transform.tag == "VehiclePlayer" && hit.transform.GetComponent<VehiclePlayer>().PlayerHealth > 0f)
                     {
-                        Rigidbody rocketClone = (Rigidbody)Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
-                    rocketClone.GetComponent<LineRenderer>().material = bulletMaterial;
+                        Rigidbody rocketClone = Instantiate(bullets, BulletSpawnPoint.transform.position, BulletSpawnPoint.transform.rotation);
+                        rocketClone.GetComponent<LineRenderer>().material = bulletMaterial;
                         rocketClone.velocity = (hit.point-BulletSpawnPoint.transform.position).normalized * 100f;
                         rocketClone.rotation = Quaternion.LookRotation(rocketClone.velocity);
                         MuzzleFlash.GetComponent<ParticleSystem>().Emit(1000);

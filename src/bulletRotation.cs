@@ -60,7 +60,7 @@ public class bulletRotation : MonoBehaviour {
                 // A kill shot sets health straight to zero, so the check below is always true.
                 col.transform.GetComponent<EnemyBehavior>().Health = 0f;
 
-                GameObject bloodClone = (GameObject)Instantiate(blood, transform.position, Quaternion.identity);
+                Instantiate(blood, transform.position, Quaternion.identity);
                 if (col.transform.GetComponent<EnemyBehavior>().Health <= 0f)
                 {
                     col.transform.GetComponent<Animator>().SetTrigger("Dead");
