@@ -149,10 +149,9 @@ public class DroneSys : MonoBehaviour {
                                     Camera.main.GetComponentInParent<ShakeCamera>().positionShakeSpeed = .5f;
                                 }
                                 GameObject.Find("Canvas").transform.GetChild(0).GetChild(1).GetComponent<Animator>().SetTrigger("BloodSplatter");
-                                // Despite the name this is damage, 1 to 2 per hit on foot, not
-                                // scaled by difficulty.
-                                float distance = Random.Range(1f, 2f);
-                                Player.GetComponent<PlayerMovement>().PlayerHealth -= distance;
+                                // 1 to 2 damage per hit on foot, not scaled by difficulty.
+                                float damage = Random.Range(1f, 2f);
+                                Player.GetComponent<PlayerMovement>().PlayerHealth -= damage;
                                 // Death here only disables input and plays the animation; the
                                 // drone does not schedule a level failure.
                                 if (Player.GetComponent<PlayerMovement>().PlayerHealth <= 0)
@@ -199,9 +198,9 @@ public class DroneSys : MonoBehaviour {
 
                                 // Vehicle damage is smaller, 0.25 to 0.75, and skipped entirely
                                 // while the minigun shield animation plays.
-                                float distance = Random.Range(0.25f, 0.75f);
+                                float damage = Random.Range(0.25f, 0.75f);
                                 if (!MiniGun.isShieldAnim)
-                                    Player.GetComponent<VehiclePlayer>().PlayerHealth -= distance;
+                                    Player.GetComponent<VehiclePlayer>().PlayerHealth -= damage;
                             }
                         }
                     }

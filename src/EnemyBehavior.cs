@@ -193,8 +193,8 @@ public class EnemyBehavior : MonoBehaviour {
 
                                         GamePlayScript.Instance.HUD[0].transform.GetChild(1).GetComponent<Animator>().SetTrigger("BloodSplatter");
                                         // currentDifficulty is a divisor, so it must not be zero.
-                                        float distance = Random.Range(5f / Level_Selection.currentDifficulty, 10f / Level_Selection.currentDifficulty);
-                                        Player.GetComponent<PlayerMovement>().PlayerHealth -= distance;
+                                        float damage = Random.Range(5f / Level_Selection.currentDifficulty, 10f / Level_Selection.currentDifficulty);
+                                        Player.GetComponent<PlayerMovement>().PlayerHealth -= damage;
                                         if (Player.GetComponent<PlayerMovement>().PlayerHealth <= 0)
                                         {
                                             Player.GetComponent<InputManager>().mouse2 = 0;
@@ -228,8 +228,8 @@ public class EnemyBehavior : MonoBehaviour {
 
                                         // Rifle hits deal 1 to 2 divided by difficulty per physics
                                         // step while the firing window is open.
-                                        float distance = Random.Range(1f / Level_Selection.currentDifficulty, 2f / Level_Selection.currentDifficulty);
-                                        Player.GetComponent<PlayerMovement>().PlayerHealth -= distance;
+                                        float damage = Random.Range(1f / Level_Selection.currentDifficulty, 2f / Level_Selection.currentDifficulty);
+                                        Player.GetComponent<PlayerMovement>().PlayerHealth -= damage;
 
                                         if (Player.GetComponent<PlayerMovement>().PlayerHealth <= 0)
                                         {
@@ -256,11 +256,11 @@ public class EnemyBehavior : MonoBehaviour {
                                     {
 
                                         GameObject.Find("Canvas").transform.GetChild(1).GetChild(1).GetComponent<Animator>().SetTrigger("BloodSplatter");
-                                        float distance = Random.Range(5f / Level_Selection.currentDifficulty, 10f / Level_Selection.currentDifficulty);
+                                        float damage = Random.Range(5f / Level_Selection.currentDifficulty, 10f / Level_Selection.currentDifficulty);
                                         // While the minigun shield animation plays, vehicle hits
                                         // still show blood but deal no damage.
                                         if (!MiniGun.isShieldAnim)
-                                            VPlayer.GetComponent<VehiclePlayer>().PlayerHealth -= distance;
+                                            VPlayer.GetComponent<VehiclePlayer>().PlayerHealth -= damage;
 
 
                                         if (VPlayer.GetComponent<VehiclePlayer>().PlayerHealth <= 0)
@@ -289,10 +289,10 @@ public class EnemyBehavior : MonoBehaviour {
                                         // Vehicle rifle damage is much smaller, 0.05 to 0.5
                                         // divided by difficulty, since it is applied each physics
                                         // step.
-                                        float distance = Random.Range(0.05f / Level_Selection.currentDifficulty, 0.5f / Level_Selection.currentDifficulty);
+                                        float damage = Random.Range(0.05f / Level_Selection.currentDifficulty, 0.5f / Level_Selection.currentDifficulty);
 
                                         if (!MiniGun.isShieldAnim)
-                                            VPlayer.GetComponent<VehiclePlayer>().PlayerHealth -= distance;
+                                            VPlayer.GetComponent<VehiclePlayer>().PlayerHealth -= damage;
 
                                         if (VPlayer.GetComponent<VehiclePlayer>().PlayerHealth <= 0)
                                         {

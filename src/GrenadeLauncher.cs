@@ -10,17 +10,17 @@ public class GrenadeLauncher : StateMachineBehaviour
 
     public GameObject ExplosiveGenerator; //explosive
  
-    int i;
+    int roll;
 
     override public void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
          
-        i = Random.Range(0, 5);
+        roll = Random.Range(0, 5);
 
 		// In mode 1 the throw also needs the player's isHiding flag. Other modes place the
 		// explosive half a unit below the player.
 		if (Level_Selection.currentMode == 1) {
-			if (i == 3 && GameObject.FindGameObjectWithTag("Player").GetComponent<Animator>().GetBool("isHiding")) {
+			if (roll == 3 && GameObject.FindGameObjectWithTag("Player").GetComponent<Animator>().GetBool("isHiding")) {
 				Instantiate (ExplosiveGenerator, GameObject.FindGameObjectWithTag ("Player").transform.position,	Quaternion.identity);
 				animator.SetTrigger ("ThrowGrenade");
 			}
@@ -29,7 +29,7 @@ public class GrenadeLauncher : StateMachineBehaviour
 		else
 		{
 
-			if (i == 3 ) {
+			if (roll == 3 ) {
 				Instantiate (ExplosiveGenerator,GameObject.FindGameObjectWithTag ("Player").transform.position+new Vector3(0,-0.5f,0),	Quaternion.identity);
 				animator.SetTrigger ("ThrowGrenade");
 			}

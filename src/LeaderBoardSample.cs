@@ -125,14 +125,14 @@ public class LeaderBoardSample : MonoBehaviour {
 					bgloadcup.SetActive (true);
 					// One entry per line, fields split on '|'; the first two fields are shown as
 					// name and score, and a line with fewer fields is skipped.
-					string[] temp1 = highScores.Split(new char[]{'\n'},System.StringSplitOptions.RemoveEmptyEntries);
-					foreach(string line in temp1){
-						string[] temp2 = line.Split(new char[]{'|'},System.StringSplitOptions.RemoveEmptyEntries);
-						if(temp2.Length < 2) continue;
+					string[] lines = highScores.Split(new char[]{'\n'},System.StringSplitOptions.RemoveEmptyEntries);
+					foreach(string line in lines){
+						string[] fields = line.Split(new char[]{'|'},System.StringSplitOptions.RemoveEmptyEntries);
+						if(fields.Length < 2) continue;
 						GUILayout.BeginHorizontal();
 
-						GUILayout.Label(temp2[0],guiStyle);
-						GUILayout.Label(temp2[1],guiStyle);
+						GUILayout.Label(fields[0],guiStyle);
+						GUILayout.Label(fields[1],guiStyle);
 
 						GUILayout.EndHorizontal();
 					}

@@ -79,7 +79,7 @@ public class PlayerMovement : MonoBehaviour
         v.y = 0;
         h.y = 0;
 
-        HandleMovemetnt(h, v, onGround);
+        HandleMovement(h, v, onGround);
         HandleRotation(h, v, onGround);
 
         if (onGround)
@@ -94,7 +94,7 @@ public class PlayerMovement : MonoBehaviour
         }
     }
 
-    void HandleMovemetnt(Vector3 h, Vector3 v, bool onGround)
+    void HandleMovement(Vector3 h, Vector3 v, bool onGround)
     {
         if (onGround)
         {
@@ -125,8 +125,8 @@ public class PlayerMovement : MonoBehaviour
                 float angle = Vector3.Angle(transform.forward, rightDir);
                 if (angle != 0)
                 {
-                    float angel1 = Quaternion.Angle(transform.rotation, Quaternion.LookRotation(rightDir));
-                    if (angel1 != 0)
+                    float turnAngle = Quaternion.Angle(transform.rotation, Quaternion.LookRotation(rightDir));
+                    if (turnAngle != 0)
                         rb.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(rightDir.normalized), turnSpeed * Time.deltaTime);
                 }
             }

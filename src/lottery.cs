@@ -60,9 +60,9 @@ public class lottery : MonoBehaviour
 
             // The first value is whole minutes and the second is the remaining seconds. For
             // example, 125 shows as "02:05".
-            int Hours = Mathf.FloorToInt(PlayerPrefs.GetInt("reward") / 60f);
-            int Totalseconds = Mathf.FloorToInt(PlayerPrefs.GetInt("reward") - Hours * 60);
-            rewardTimeText.text = string.Format("{00:00}:{01:00}", Hours, Totalseconds);
+            int minutes = Mathf.FloorToInt(PlayerPrefs.GetInt("reward") / 60f);
+            int seconds = Mathf.FloorToInt(PlayerPrefs.GetInt("reward") - minutes * 60);
+            rewardTimeText.text = string.Format("{00:00}:{01:00}", minutes, seconds);
         }
 
         if (isLottery)
@@ -98,9 +98,9 @@ public class lottery : MonoBehaviour
             // For example, an energyTimer of 30 gives 1 - 30/120 = 0.75.
             energyWaitPanel.transform.GetChild(0).GetComponent<Image>().fillAmount = 1 - (PlayerPrefs.GetInt("energyTimer") / 120f);
 
-            int Hours = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") / 60f);
-            int Totalseconds = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") - Hours * 60);
-            energyWaitPanel.transform.GetChild(1).GetComponent<Text>().text = string.Format("{00:00}:{01:00}", Hours, Totalseconds);
+            int minutes = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") / 60f);
+            int seconds = Mathf.FloorToInt(PlayerPrefs.GetInt("energyTimer") - minutes * 60);
+            energyWaitPanel.transform.GetChild(1).GetComponent<Text>().text = string.Format("{00:00}:{01:00}", minutes, seconds);
 
         }
        else

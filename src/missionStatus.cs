@@ -18,9 +18,9 @@ public class missionStatus : MonoBehaviour
 		goldText.text = PlayerPrefs.GetInt ("gold").ToString();
 
 		// Splits seconds into minutes and seconds: 125 gives 2 and 5, shown as "02:05".
-		int temp = Mathf.FloorToInt (Level_Selection.currentTime / 60f);
-		int temp2 = Mathf.FloorToInt (Level_Selection.currentTime - temp * 60);
-		crntTime.text = "Complete in less then: " + string.Format ("{00:00}:{01:00}", temp, temp2) + " sec";
+		int minutes = Mathf.FloorToInt (Level_Selection.currentTime / 60f);
+		int seconds = Mathf.FloorToInt (Level_Selection.currentTime - minutes * 60);
+		crntTime.text = "Complete in less then: " + string.Format ("{00:00}:{01:00}", minutes, seconds) + " sec";
 
 	}
 
@@ -92,9 +92,9 @@ public class missionStatus : MonoBehaviour
 		if (PlayerPrefs.GetInt ("energy", 15) < 9) {
 			energyWaitPanel.SetActive (true);
 			energyWaitPanel.transform.GetChild (0).GetComponent<Image> ().fillAmount = 1 - ((float)PlayerPrefs.GetInt ("energyTimer") / 120);
-			int temp = Mathf.FloorToInt ((float)PlayerPrefs.GetInt ("energyTimer")/60);
-			int temp2 = Mathf.FloorToInt (PlayerPrefs.GetInt ("energyTimer") - temp * 60);
-			energyWaitPanel.transform.GetChild (1).GetComponent<Text> ().text = string.Format ("{00:00}:{01:00}", temp, temp2);
+			int minutes = Mathf.FloorToInt ((float)PlayerPrefs.GetInt ("energyTimer")/60);
+			int seconds = Mathf.FloorToInt (PlayerPrefs.GetInt ("energyTimer") - minutes * 60);
+			energyWaitPanel.transform.GetChild (1).GetComponent<Text> ().text = string.Format ("{00:00}:{01:00}", minutes, seconds);
 		} else {
 			energyWaitPanel.SetActive (false);
 		}
