@@ -1,4 +1,4 @@
-// The gameplay jobs (J13 to J27) played through scene 4 as the example builds it, with the example's
+// The gameplay jobs played through scene 4 as the example builds it, with the example's
 // commands, and the rules they rest on.
 using System.Globalization;
 using System.Linq;
@@ -82,7 +82,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J13LevelStartsWithTheChosenLevelRigAndWeapons()
+    public void LevelStartsWithTheChosenLevelRigAndWeapons()
     {
         Host.Start();
         PlayerPrefs.SetInt("rifle", 2); PlayerPrefs.SetInt("sniper", 1); PlayerPrefs.SetFloat("sensitvity", 0.8f);
@@ -104,7 +104,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J14EnemiesSpawnOnThePathWhenNoneIsAliveAndTheClockRuns()
+    public void EnemiesSpawnOnThePathWhenNoneIsAliveAndTheClockRuns()
     {
         Play(1, 1);
         Assert.Null(Host.Find("Enemy(Clone)"));
@@ -123,7 +123,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J15AimAndShootTheRifleAndTheSniper()
+    public void AimAndShootTheRifleAndTheSniper()
     {
         Play(1, 1);
         Transform camera = Host.Find("CamTrans").transform;
@@ -158,7 +158,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J16BodyAndHeadShotsHurtByWeaponAndKillsCountDown()
+    public void BodyAndHeadShotsHurtByWeaponAndKillsCountDown()
     {
         Play(1, 1);
         AimAt(Body);
@@ -178,7 +178,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J17TheFinalKillGoesIntoSlowMotionAndCompletesTwoSecondsLater()
+    public void TheFinalKillGoesIntoSlowMotionAndCompletesTwoSecondsLater()
     {
         foreach (int mode in new[] { 1, 2 })
         {
@@ -203,7 +203,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J18LevelCompletePaysForNewStarsSavesProgressAndOffersNextAndHome()
+    public void LevelCompletePaysForNewStarsSavesProgressAndOffersNextAndHome()
     {
         Play(1, 1, 1);
         int cash = PlayerPrefs.GetInt("cash"), gold = PlayerPrefs.GetInt("gold");
@@ -225,7 +225,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J19SoldiersAlertedByTheFirstShotCoverShootAndTheirKillFailsTheLevelFiveSecondsLater()
+    public void SoldiersAlertedByTheFirstShotCoverShootAndTheirKillFailsTheLevelFiveSecondsLater()
     {
         Play(1, 1);
         Do("run 1");
@@ -257,7 +257,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J20DronesGlideBetweenTheirWaypointsFaceThePlayerFireInBurstsAndExplodeWhenShot()
+    public void DronesGlideBetweenTheirWaypointsFaceThePlayerFireInBurstsAndExplodeWhenShot()
     {
         Play(3, 1, drones: true, sniper: 5, seed: 28); // seed 28: the drone comes 5.2 s in
         Player.PlayerHealth = 1e6f; // outlives the fire, to watch it
@@ -289,7 +289,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J21EnemyVehiclesDriveTheirPathStopAtAFiringSpotFireInCyclesAndExplodeWhenShot()
+    public void EnemyVehiclesDriveTheirPathStopAtAFiringSpotFireInCyclesAndExplodeWhenShot()
     {
         Play(4, 1, vehicles: true, sniper: 5, seed: 28); // the vehicle comes 5.2 s in
         Player.PlayerHealth = 1e6f;
@@ -315,7 +315,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J22CoverMovesBetweenTheHidePointsAndTheHealthBarFollowsHealth()
+    public void CoverMovesBetweenTheHidePointsAndTheHealthBarFollowsHealth()
     {
         Play(1, 1);
         Assert.True(Active("HUD") && AnimationHandler.isHiding && Get<Animator>("Player").GetBool("isHiding"));
@@ -338,7 +338,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J23GrenadesLandAtTheHidingPlayerExplodeAndHurtTenAHit()
+    public void GrenadesLandAtTheHidingPlayerExplodeAndHurtTenAHit()
     {
         Play(1, 1, seed: 14); // seed 14: an early cover rolls the one-in-five throw
         Player.PlayerHealth = 1e6f;
@@ -372,7 +372,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J24VehicleModeShieldHealthBarFailureAndChaseCamera()
+    public void VehicleModeShieldHealthBarFailureAndChaseCamera()
     {
         Play(4, 2, vehicles: true, seed: 28); // the vehicle comes 5.2 s after the intro
         Do("run 3");
@@ -398,7 +398,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J25PauseFreezesTimeAndHidesTheHudsAndSensitivityAppliesToBothRigs()
+    public void PauseFreezesTimeAndHidesTheHudsAndSensitivityAppliesToBothRigs()
     {
         foreach (int mode in new[] { 1, 2 })
         {
@@ -420,7 +420,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J26CamerasFollowAndTurnAndTheMenuModelTouchCameraAndShakeRespond()
+    public void CamerasFollowAndTurnAndTheMenuModelTouchCameraAndShakeRespond()
     {
         Host.Start();
         Do("touch 100 100", "touch 160 100", "run 0.02", "touch");
@@ -455,7 +455,7 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
-    public void J27SmallBehaviours()
+    public void SmallBehaviours()
     {
         Play(1, 1);
         Assert.Equal("Idle", Get<Animator>("Civilian1").currentState);

@@ -1,4 +1,4 @@
-// The menu jobs J1 to J12 played through the example's scenes and buttons, then the rules they rest on:
+// The menu jobs played through the example's scenes and buttons, then the rules they rest on:
 // the shop's prices and short-funds branches, the lottery's sectors and countdown, the level unlocks and
 // stars, and the briefing's 3-energy start.
 using System.Linq;
@@ -28,7 +28,7 @@ public class MenuTests
     static bool Interactable(string name) { return Host.Find<Button>(name).interactable; }
 
     [Fact]
-    public void J1_StartKeepsTheLastingObjectsAndOpensTheMenuWithTheFirstRunValues()
+    public void StartKeepsTheLastingObjectsAndOpensTheMenuWithTheFirstRunValues()
     {
         Open();
         Assert.Equal(new[] { "load 0 Start", "ad banner shown", "load 1 Menu" }, Host.Notes);
@@ -41,7 +41,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_SoundButtonFlipsTheSavedChoiceItsSpriteAndTheListener()
+    public void SoundButtonFlipsTheSavedChoiceItsSpriteAndTheListener()
     {
         Open();
         Tap("sound");
@@ -57,7 +57,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_BackTogglesTheQuitPanelAndYesQuits()
+    public void BackTogglesTheQuitPanelAndYesQuits()
     {
         Open();
         Tap("back");
@@ -71,7 +71,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_RateUsAndTheMoreGamesAdOpenTheirUrls()
+    public void RateUsAndTheMoreGamesAdOpenTheirUrls()
     {
         Open();
         Tap("rateUs");
@@ -81,7 +81,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_GoldBuysEnergyInEveryMenuAndTooLittleGoldOpensTheGoldPanel()
+    public void GoldBuysEnergyInEveryMenuAndTooLittleGoldOpensTheGoldPanel()
     {
         foreach (string[] path in TopUpScenes)
         {
@@ -100,7 +100,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_RewardedAdsPayInEveryMenuAndBacksShowOrHideAds()
+    public void RewardedAdsPayInEveryMenuAndBacksShowOrHideAds()
     {
         foreach (string[] path in TopUpScenes)
         {
@@ -117,7 +117,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J7_EnergyBelowNineGrowsEvery120SecondsAndEveryMenuShowsTheCountdown()
+    public void EnergyBelowNineGrowsEvery120SecondsAndEveryMenuShowsTheCountdown()
     {
         Open();
         PlayerPrefs.SetInt("energy", 7);
@@ -141,7 +141,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J8_LevelSelectionSwapsPanelsChoosesTheModeAndALevelOpensTheBriefing()
+    public void LevelSelectionSwapsPanelsChoosesTheModeAndALevelOpensTheBriefing()
     {
         Open("play");
         Assert.True(Interactable("level1"));
@@ -160,7 +160,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J9_BriefingShowsTheTimeStartsOnEnergyAndPlaysTheLevel()
+    public void BriefingShowsTheTimeStartsOnEnergyAndPlaysTheLevel()
     {
         Open("play", "level1");
         Assert.Equal("Complete in less then: 01:10 sec", Text("time"));
@@ -211,7 +211,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J10_ShopBuysAndEquipsAGunFollowsTheCarouselAndSwitchesLists()
+    public void ShopBuysAndEquipsAGunFollowsTheCarouselAndSwitchesLists()
     {
         Open("store");
         PlayerPrefs.SetInt("cash", 5000);
@@ -278,7 +278,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J11_LotterySpinsLandsPaysAndStartsTheCountdown()
+    public void LotterySpinsLandsPaysAndStartsTheCountdown()
     {
         Open("lottery");
         Random.InitState(7);
@@ -323,7 +323,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J12_TheSavedScoreGoesToTheBoardWhichIsDrawnUntilBack()
+    public void TheSavedScoreGoesToTheBoardWhichIsDrawnUntilBack()
     {
         Open();
         PlayerPrefs.SetInt("Completedscore", 4200);
