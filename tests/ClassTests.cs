@@ -1,4 +1,4 @@
-// The rules of the classes the scripts use and the first commit did not hold.
+// The rules of the ads manager, the shop carousel, the crosshairs and the camera rig.
 using System.Linq;
 using UnityEngine;
 using Xunit;
